@@ -75,4 +75,12 @@ namespace Intel.OBRORIO.DTO
         public long StoreId { get; set; }
         public ProfileDto Profile { get; set; }
     }
+
+    /// <summary>The latest client version; EndOfLife when the server no longer serves the asking one.</summary>
+    public class VersionDto
+    {
+        public string Version { get; set; }
+        public string Url { get; set; }
+        public bool EndOfLife { get; set; }
+    }
 }
