@@ -6,6 +6,8 @@ using System.Collections.Specialized;
 using System.Reflection;
 using System.Windows.Markup;
 
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/expression/2010/interactivity", "System.Windows.Interactivity")]
+
 namespace System.Windows.Interactivity
 {
     /// <summary>
