@@ -41,6 +41,7 @@ namespace Intel.OBRORIO.AccountManagement
             Container.RegisterTypeForNavigation<NoInternet>();
             Container.RegisterTypeForNavigation<ChangePasswordView>();
             Container.RegisterTypeForNavigation<UpdateAccountDetailsView>();
+            Container.RegisterTypeForNavigation<SwitchUserView>();
 
             // These use Unity's default transient lifetime, so every view that is resolved gets
             // its own view model instance.

@@ -76,7 +76,6 @@ namespace Microsoft.Practices.Prism.Regions
     {
         IRegionCollection Regions { get; }
         IRegionManager RegisterViewWithRegion(string regionName, Type viewType);
-        IRegionManager RegisterViewWithRegion(string regionName, Func<object> getContentDelegate);
         void RequestNavigate(string regionName, string source);
     }
 
@@ -138,7 +137,7 @@ namespace Microsoft.Practices.Prism.Regions
             return RegisterViewWithRegion(regionName, () => _container.Resolve(viewType));
         }
 
-        public IRegionManager RegisterViewWithRegion(string regionName, Func<object> getContentDelegate)
+        private IRegionManager RegisterViewWithRegion(string regionName, Func<object> getContentDelegate)
         {
             List<Func<object>> views;
             if (!_registeredViews.TryGetValue(regionName, out views))

@@ -14,14 +14,15 @@ namespace Microsoft.Practices.Prism.UnityExtensions
     public abstract class UnityBootstrapper
     {
         protected ILoggerFacade Logger { get; private set; }
-        protected ModuleCatalog ModuleCatalog { get; private set; }
+        private readonly ModuleCatalog _moduleCatalog = new ModuleCatalog();
+
+        protected ModuleCatalog ModuleCatalog { get { return _moduleCatalog; } }
         public IUnityContainer Container { get; private set; }
         protected DependencyObject Shell { get; private set; }
 
         public void Run()
         {
             Logger = CreateLogger();
-            ModuleCatalog = new ModuleCatalog();
             ConfigureModuleCatalog();
             Container = new UnityContainer();
             ConfigureContainer();
