@@ -122,7 +122,7 @@ namespace Microsoft.Practices.Prism.Regions
         /// Creates the region with the given way of showing its active view, and adds the views
         /// already registered with it.
         /// </summary>
-        public Region AddRegion(string regionName, Action<object> show)
+        private Region AddRegion(string regionName, Action<object> show)
         {
             var region = new Region(regionName) { Show = show };
             _regions.Items[regionName] = region;

@@ -18,7 +18,6 @@ namespace Microsoft.Practices.Prism.UnityExtensions
 
         protected ModuleCatalog ModuleCatalog { get { return _moduleCatalog; } }
         public IUnityContainer Container { get; private set; }
-        protected DependencyObject Shell { get; private set; }
 
         public void Run()
         {
@@ -28,7 +27,7 @@ namespace Microsoft.Practices.Prism.UnityExtensions
             ConfigureContainer();
             // The region manager exists before the shell, so that the shell's regions reach it.
             Container.Resolve<IRegionManager>();
-            Shell = CreateShell();
+            CreateShell();
             InitializeModules();
         }
 

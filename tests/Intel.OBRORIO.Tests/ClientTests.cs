@@ -14,6 +14,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Modularity;
+using Microsoft.Practices.Prism.Regions;
 using Xunit;
 using Settings = Intel.OBRORIO.Infrastructure.Properties.Settings;
 
@@ -93,6 +94,23 @@ namespace Intel.OBRORIO.Tests
                 app.Resolve<UpdateModule>().Initialize();
                 Assert.True(settings.IsEOL());
                 Assert.Equal(3, completed);
+            }
+        }
+
+        [Fact]
+        public void TheAboutCommandOpensTheShellsAboutWindow()
+        {
+            using (var app = new TestApp())
+            {
+                // Loaded here once, so an update check that reaches this shell later does nothing.
+                var modules = new StartupModules().For(app);
+                modules.LoadModule(typeof(UpdateModule).Name);
+                var shell = new ShellViewModel(app.Resolve<IRegionManager>(), app.Resolve<ISettingsService>(), modules,
+                    app.Resolve<IEventAggregator>(), app.Resolve<ILoggerFacade>());
+
+                ApplicationCommands.ShowAboutCommand.Execute(null);
+
+                Assert.Equal(Xceed.Wpf.Toolkit.WindowState.Open, shell.AboutWindowState);
             }
         }
 

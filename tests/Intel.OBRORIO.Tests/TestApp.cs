@@ -23,7 +23,8 @@ namespace Intel.OBRORIO.Tests
 {
     /// <summary>
     /// The store server stand-in on a free loopback port, a fresh local store and session, and a
-    /// container registered as the Bootstrapper registers it.
+    /// container registered as the Bootstrapper registers it (its ConfigureContainer names the
+    /// Shell window, which Mono cannot load).
     /// </summary>
     public sealed class TestApp : IDisposable
     {
@@ -38,7 +39,6 @@ namespace Intel.OBRORIO.Tests
 
             Server = new ZentarioServer.Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "server.json"), "http://localhost:" + port + "/");
             Server.Start();
-            Settings.Default["ServerUrl"] = Server.Url;
 
             var appData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OBRORIO");
             if (Directory.Exists(appData)) Directory.Delete(appData, true);
