@@ -2,7 +2,6 @@
 // shown inside the main window while its WindowState is Open.
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/toolkit", "Xceed.Wpf.Toolkit")]
@@ -38,34 +37,24 @@ namespace Xceed.Wpf.Toolkit
             DependencyProperty.Register("WindowState", typeof(WindowState), typeof(ChildWindow),
                 new FrameworkPropertyMetadata(WindowState.Closed, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnWindowStateChanged));
 
+        private static readonly ControlTemplate DefaultTemplate = (ControlTemplate)XamlReader.Parse(
+            "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' TargetType='ContentControl'>" +
+            "<Border Background='{x:Static SystemColors.WindowBrush}' BorderBrush='{x:Static SystemColors.ActiveBorderBrush}' BorderThickness='1' Padding='8'>" +
+            "<DockPanel><DockPanel DockPanel.Dock='Top'><Button x:Name='PART_Close' DockPanel.Dock='Right' Content='X' />" +
+            "<TextBlock FontWeight='Bold' Text='{Binding Caption, RelativeSource={RelativeSource TemplatedParent}}' /></DockPanel>" +
+            "<ContentPresenter /></DockPanel></Border></ControlTemplate>");
+
         public ChildWindow()
         {
             Visibility = Visibility.Collapsed;
-            var close = new Button { Content = "X", HorizontalAlignment = HorizontalAlignment.Right };
-            close.Click += (s, e) => WindowState = WindowState.Closed;
-            var caption = new TextBlock { FontWeight = FontWeights.Bold };
-            caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { Source = this });
-            var presenter = new ContentPresenter();
-            presenter.SetBinding(ContentPresenter.ContentProperty, new Binding("Content") { Source = this });
-            var header = new DockPanel();
-            DockPanel.SetDock(close, Dock.Right);
-            header.Children.Add(close);
-            header.Children.Add(caption);
-            var panel = new DockPanel();
-            DockPanel.SetDock(header, Dock.Top);
-            panel.Children.Add(header);
-            panel.Children.Add(presenter);
-            var template = new ControlTemplate(typeof(ChildWindow));
-            var border = new FrameworkElementFactory(typeof(Border));
-            border.SetValue(Border.BackgroundProperty, System.Windows.SystemColors.WindowBrush);
-            border.SetValue(Border.BorderBrushProperty, System.Windows.SystemColors.ActiveBorderBrush);
-            border.SetValue(Border.BorderThicknessProperty, new Thickness(1));
-            border.SetValue(Border.PaddingProperty, new Thickness(8));
-            var host = new FrameworkElementFactory(typeof(ContentPresenter));
-            host.SetValue(ContentPresenter.ContentProperty, panel);
-            border.AppendChild(host);
-            template.VisualTree = border;
-            Template = template;
+            Template = DefaultTemplate;
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var close = GetTemplateChild("PART_Close") as Button;
+            if (close != null) close.Click += (s, e) => WindowState = WindowState.Closed;
         }
 
         public string Caption
