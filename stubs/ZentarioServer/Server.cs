@@ -1,6 +1,6 @@
 // Stand-in for the store server the client talks to: users, their libraries, sessions, a
-// download limit per item and user, the latest client version, and the files it serves, all
-// read from one data file at start. Changes are kept while it runs.
+// download limit per item and user, the latest client version and the files it serves, all read
+// from one data file at start, and plain store and register pages. Changes are kept while it runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,6 +107,14 @@ namespace ZentarioServer
                     return;
                 }
 
+                if (path == "store" || path == "register")
+                {
+                    var page = Encoding.UTF8.GetBytes("<html><body><p>Stand-in for the store's " + path + " page.</p></body></html>");
+                    response.ContentType = "text/html";
+                    response.OutputStream.Write(page, 0, page.Length);
+                    return;
+                }
+
                 string body;
                 using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
                 var request = body.Length > 0 ? JToken.Parse(body) : null;
@@ -183,8 +191,8 @@ namespace ZentarioServer
                 case "api/library":
                     return Data.Items.Where(i => user.Items.Contains(i.Id)).Select(i => new
                     {
-                        i.Id, Msisdn = user.Msisdn, Url = Url + "files/" + i.File, i.Title, Thumbnail = Url + "files/" + i.Image,
-                        Image = Url + "files/" + i.Image, i.Desc, i.Owner, i.Size, BtnName = "Download", Name = i.File,
+                        i.Id, Msisdn = user.Msisdn, Url = Url + "files/" + i.File, i.Title, Image = Url + "files/" + i.Image,
+                        i.Desc, i.Owner, i.Size, BtnName = "Download", Name = i.File,
                         Download = true, i.Currency, i.Price, i.Mime, i.Genre, File = false, i.Type
                     }).ToList();
             }
