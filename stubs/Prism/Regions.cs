@@ -122,23 +122,18 @@ namespace Microsoft.Practices.Prism.Regions
         /// Creates the region with the given way of showing its active view, and adds the views
         /// already registered with it.
         /// </summary>
-        private Region AddRegion(string regionName, Action<object> show)
+        private void AddRegion(string regionName, Action<object> show)
         {
             var region = new Region(regionName) { Show = show };
             _regions.Items[regionName] = region;
             List<Func<object>> views;
             if (_registeredViews.TryGetValue(regionName, out views))
                 foreach (var view in views) region.Add(view());
-            return region;
         }
 
         public IRegionManager RegisterViewWithRegion(string regionName, Type viewType)
         {
-            return RegisterViewWithRegion(regionName, () => _container.Resolve(viewType));
-        }
-
-        private IRegionManager RegisterViewWithRegion(string regionName, Func<object> getContentDelegate)
-        {
+            Func<object> getContentDelegate = () => _container.Resolve(viewType);
             List<Func<object>> views;
             if (!_registeredViews.TryGetValue(regionName, out views))
                 _registeredViews[regionName] = views = new List<Func<object>>();
@@ -151,7 +146,7 @@ namespace Microsoft.Practices.Prism.Regions
 
         /// <summary>
         /// Shows the view named by the source's path (the name it was registered under). A view of
-        /// the region is reused when its type has that name and it, or its DataContext, accepts
+        /// the region is reused when its type's full name is that name and it, or its DataContext, accepts
         /// the navigation; otherwise a new one is resolved. Nothing happens without the region.
         /// </summary>
         public void RequestNavigate(string regionName, string source)
@@ -164,7 +159,7 @@ namespace Microsoft.Practices.Prism.Regions
 
             var view = region.Views.FirstOrDefault(v =>
             {
-                if (v.GetType().FullName != target && v.GetType().Name != target) return false;
+                if (v.GetType().FullName != target) return false;
                 var aware = NavigationAware(v);
                 return aware == null || aware.IsNavigationTarget(context);
             });

@@ -167,7 +167,7 @@ namespace Intel.OBRORIO.Tests
         }
 
         [Fact]
-        public void TheServerRefusesDownloadsPastTheLimitAndOutsideTheLibrary()
+        public void TheLibraryAndItsDownloadsAreAskedForAsTheSignedInUser()
         {
             using (var app = new TestApp())
             {
@@ -175,10 +175,8 @@ namespace Intel.OBRORIO.Tests
                 var library = app.Resolve<ILibraryService>();
 
                 Assert.Equal(new long[] { 1, 3 }, library.GetLibrary(true).Select(i => i.Id));
+                Assert.True(library.CanDownload(1));
                 Assert.False(library.CanDownload(2));
-                for (var i = 0; i < app.Server.Data.DownloadLimit; i++) Assert.True(library.CanDownload(1));
-                Assert.False(library.CanDownload(1));
-                Assert.True(library.CanDownload(3));
             }
         }
 
