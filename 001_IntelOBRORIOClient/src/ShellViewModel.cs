@@ -119,10 +119,9 @@ namespace Intel.OBRORIO.Client
                 //If migration is pending, show Upgrading messages
                 if (_settingsService.IsMigrationRequired())
                 {
+                    // The migration is marked done in MigrationComplete, when MigrationCompleteEvent
+                    // arrives.
                     _moduleManager.LoadModule(typeof(MigrationModule).Name);
-                    // The migration is marked done as soon as the module load is requested, not
-                    // when MigrationCompleteEvent arrives.
-                    _settingsService.MigrationDone();
                 }
                 else
                 {
@@ -166,6 +165,7 @@ namespace Intel.OBRORIO.Client
         private void MigrationComplete(MigrationCompleteEvent obj)
         {
             _logger.Log("Migration Complete", Category.Debug, Priority.Low);
+            _settingsService.MigrationDone();
 
             //If internet is available, check for update
             if (InternetAvailability.IsInternetAvailable())

@@ -98,6 +98,7 @@ namespace Intel.OBRORIO.TitleBar
                 LibraryCommand.RaiseCanExecuteChanged();
                 SyncLibraryCommand.RaiseCanExecuteChanged();
                 AccountSettingsCommand.RaiseCanExecuteChanged();
+                LogOutCommand.RaiseCanExecuteChanged();
             }
         }
 
@@ -134,6 +135,7 @@ namespace Intel.OBRORIO.TitleBar
             this.SyncLibraryCommand = new DelegateCommand(SyncLibrary, IsLoggedIn);
             this.AccountSettingsCommand = new DelegateCommand(GotoAccountSettings, IsLoggedIn);
             this.CloseWarningCommand = new DelegateCommand(CloseWarning);
+            this.LogOutCommand = new DelegateCommand(Logout, IsLoggedIn);
 
             this._eventAggregator = eventAggregator;
             // Both subscriptions are made before the initial values are read from settings, so the
@@ -149,8 +151,7 @@ namespace Intel.OBRORIO.TitleBar
 
             // InTesting always returns true, so rejecting the EULA is always enabled.
             RejectEulaCommand = new DelegateCommand(RejectEula, InTesting);
-            LogOutCommand = new DelegateCommand(Logout, IsLoggedIn);
-            // The command is also registered with the shared application-wide LogOutCommand, so a
+            // LogOutCommand is also registered with the shared application-wide LogOutCommand, so a
             // logout triggered elsewhere runs Logout here, including its confirmation prompt.
             ApplicationCommands.LogOutCommand.RegisterCommand(LogOutCommand);
             // Runs last so that EulaAccepted already holds the value from settings.
@@ -197,8 +198,8 @@ namespace Intel.OBRORIO.TitleBar
             this.EulaAccepted = false;
             _settingsService.RemoveEula();
             _accountManagement.Logout();
-            // Setting this refreshes the CanExecute state of the library, sync and account
-            // commands, but not LogOutCommand, whose CanExecute is never refreshed here.
+            // Setting this refreshes the CanExecute state of the library, sync, account and
+            // logout commands.
             this.LoggedIn = false;
             ApplicationCommands.NavigateCommand.Execute("Intel.OBRORIO.Client.EULAView");
         }

@@ -57,16 +57,21 @@ namespace Intel.OBRORIO.Tests
                 events.GetEvent<EulaAcceptedEvent>().Subscribe(a => accepted = a);
                 events.GetEvent<MigrationCompleteEvent>().Subscribe(m => migrations++);
                 ApplicationCommands.CheckUpdateCommand.RegisterCommand(new DelegateCommand(() => updateChecks++));
-                var eula = new EulaViewModel(events, settings, new StartupModules().For(app));
+                // The shell records the migration when it completes; its update check, loaded here
+                // once, does nothing later.
+                var modules = new StartupModules().For(app);
+                modules.LoadModule(typeof(UpdateModule).Name);
+                new ShellViewModel(app.Resolve<IRegionManager>(), settings, modules, events, app.Resolve<ILoggerFacade>());
+                var eula = new EulaViewModel(events, settings, modules);
 
                 eula.AcceptCommand.Execute();
                 Settings.Default.Reload();
                 Assert.True(settings.IsEulaAccepted());
                 Assert.True(accepted);
                 Assert.Equal(1, migrations);
+                Assert.False(settings.IsMigrationRequired());
                 Assert.Equal(0, updateChecks);
 
-                settings.MigrationDone();
                 eula.AcceptCommand.Execute();
                 Assert.Equal(1, migrations);
                 Assert.Equal(InternetAvailability.IsInternetAvailable() ? 1 : 0, updateChecks);
@@ -139,11 +144,14 @@ namespace Intel.OBRORIO.Tests
                 var targets = NavigationTargets();
                 settings.AcceptEula();
                 var titleBar = app.Resolve<TitleBarViewModel>();
+                var logOutChanges = 0;
+                titleBar.LogOutCommand.CanExecuteChanged += (s, e) => logOutChanges++;
                 Assert.False(titleBar.LibraryCommand.CanExecute());
 
                 app.SignIn();
                 app.Resolve<IEventAggregator>().GetEvent<LoggedInChangedEvent>().Publish(true);
                 Assert.True(titleBar.LibraryCommand.CanExecute());
+                Assert.Equal(1, logOutChanges);
                 Assert.Equal("Intel.OBRORIO.Library.Views.LibraryView?LoadFromServer=true", targets.Last());
 
                 titleBar.RejectEulaCommand.Execute();

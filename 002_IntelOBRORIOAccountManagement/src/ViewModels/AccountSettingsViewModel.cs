@@ -52,6 +52,7 @@ namespace Intel.OBRORIO.AccountManagement.ViewModels
             set
             {
                 SetAndValProperty(ref _mobileNumber, value);
+                SubmitCommand.RaiseCanExecuteChanged();
             }
         }
 

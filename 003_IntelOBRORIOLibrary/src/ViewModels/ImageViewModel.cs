@@ -82,9 +82,9 @@ namespace Intel.OBRORIO.Library.ViewModels
             // With neither source there is nothing to load, so this returns false.
             if (string.IsNullOrEmpty(Url) && string.IsNullOrWhiteSpace(LocalPath)) return _isLoaded;
 
-            // LocalPath takes precedence over Url. The value is URL-decoded, so sequences such as
-            // %20 are resolved before the file check and the Uri.
-            var imageSource = WebUtility.UrlDecode(LocalPath ?? Url);
+            // LocalPath takes precedence over Url. A Url is URL-decoded, so sequences such as %20
+            // are resolved before the Uri; a local path is a file name and is used as it is.
+            var imageSource = LocalPath ?? WebUtility.UrlDecode(Url);
 
             // A missing local file returns false without marking the view model loaded, so a later
             // call tries again.
@@ -138,7 +138,7 @@ namespace Intel.OBRORIO.Library.ViewModels
             latestBitmap.DownloadFailed += (s, e) =>
             {
                 _libraryService.DecrementPendingWrites();
-                _imageSource = null;
+                ImageSource = null;
                 _isLoaded = true;
             };
 

@@ -31,6 +31,7 @@ namespace Intel.OBRORIO.Library.ViewModels
         private readonly IEventAggregator _eventAggregator;
         private readonly ILoggerFacade _logger;
         private InteractionRequest<Confirmation> _confirmationInteractionRequest;
+        private AsyncCompletedEventHandler _downloadFileCompleted;
 
         #endregion
 
@@ -144,8 +145,11 @@ namespace Intel.OBRORIO.Library.ViewModels
 
                             client.DownloadFileAsync(new Uri(Url), filePath);
 
-                            // The handler captures this download's filePath.
-                            client.DownloadFileCompleted += DownloadFileCompleted(filePath);
+                            // The handler captures this download's filePath and replaces the one of an
+                            // earlier download of this item.
+                            client.DownloadFileCompleted -= _downloadFileCompleted;
+                            _downloadFileCompleted = DownloadFileCompleted(filePath);
+                            client.DownloadFileCompleted += _downloadFileCompleted;
                         }
                         else
                         {
@@ -289,7 +293,7 @@ namespace Intel.OBRORIO.Library.ViewModels
 
                 string contentSource = string.Empty;
 
-                if (string.IsNullOrWhiteSpace(fileExtension)) return;
+                if (string.IsNullOrWhiteSpace(fileExtension)) { UpdateUI(null, null); return; }
 
 
                 if (fileExtension == ".zip" || fileExtension == ".epub")
