@@ -110,8 +110,7 @@ namespace Intel.OBRORIO.Library.ViewModels
                 return _isLoaded;
             }
             // CacheIfAvailable serves a URL from the cache when a cached copy exists.
-            var policy = new RequestCachePolicy(RequestCacheLevel.CacheIfAvailable);
-            latestBitmap.UriCachePolicy = policy;
+            latestBitmap.UriCachePolicy = new RequestCachePolicy(RequestCacheLevel.CacheIfAvailable);
             latestBitmap.DownloadCompleted += (s, e) =>
             {
                 _isLoaded = true;
@@ -120,8 +119,8 @@ namespace Intel.OBRORIO.Library.ViewModels
                 if (string.IsNullOrWhiteSpace(LocalPath))
                 {
                     var pngEncoder = new PngBitmapEncoder();
-                    var appSettings = ApplicationGlobals.GetCachedImagesFolder();
-                    LocalPath = Path.Combine(appSettings, ItemId + ".png");
+                    var cachedImagesFolder = ApplicationGlobals.GetCachedImagesFolder();
+                    LocalPath = Path.Combine(cachedImagesFolder, ItemId + ".png");
                     if (!File.Exists(LocalPath))
                     {
                         pngEncoder.Frames.Add(BitmapFrame.Create(s as BitmapImage));

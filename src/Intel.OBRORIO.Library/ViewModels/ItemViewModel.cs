@@ -364,19 +364,18 @@ namespace Intel.OBRORIO.Library.ViewModels
 
             var folder = ApplicationGlobals.GetContentFolder();
 
-            var dto = _itemDto;
             // The stored DTO and this view model are updated together, so the button becomes View
             // and the item is treated as a file.
-            dto.BtnName = BtnName = Infrastructure.Properties.Resources.ViewButton;
-            dto.File = IsFile = true;
-            dto.Name = fileName;
+            _itemDto.BtnName = BtnName = Infrastructure.Properties.Resources.ViewButton;
+            _itemDto.File = IsFile = true;
+            _itemDto.Name = fileName;
             // Stored paths are relative to the content folder. For example,
             // "<folder>\abc\index.html" becomes "abc\index.html".
-            dto.Url = Url = contentSource.Replace(folder + "\\", string.Empty);
+            _itemDto.Url = Url = contentSource.Replace(folder + "\\", string.Empty);
             // Uses the cached local image path when present, otherwise the remote URL.
-            dto.Image = Image.LocalPath != null ? Image.LocalPath.Replace(folder + "\\", string.Empty) : Image.Url;
+            _itemDto.Image = Image.LocalPath != null ? Image.LocalPath.Replace(folder + "\\", string.Empty) : Image.Url;
 
-            _libraryService.AddDownload(dto);
+            _libraryService.AddDownload(_itemDto);
         }
 
         private bool CanPerform()
@@ -442,7 +441,7 @@ namespace Intel.OBRORIO.Library.ViewModels
         }
         #endregion
 
-        #region Name Property
+        #region Title Property
 
         private string _title;
 
