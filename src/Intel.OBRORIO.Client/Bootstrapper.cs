@@ -36,9 +36,7 @@ namespace Intel.OBRORIO.Client
         protected override DependencyObject CreateShell()
         {
             //Get the Shell
-            var result = Container.Resolve<SplashInterface.IShell>();
-
-            return result as DependencyObject;
+            return Container.Resolve<SplashInterface.IShell>() as DependencyObject;
         }
 
         /// <summary>

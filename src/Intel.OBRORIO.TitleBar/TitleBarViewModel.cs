@@ -232,10 +232,10 @@ namespace Intel.OBRORIO.TitleBar
         /// <summary>
         /// Invoked when the [logged in] property chances
         /// </summary>
-        private void LoggedInChanged(bool obj)
+        private void LoggedInChanged(bool loggedIn)
         {
-            this.LoggedIn = obj;
-            if (obj) 
+            this.LoggedIn = loggedIn;
+            if (loggedIn) 
             {
                 // Any argument other than "local" loads from the server, so each login triggers a
                 // server sync of the library.
@@ -299,12 +299,12 @@ namespace Intel.OBRORIO.TitleBar
         /// <summary>
         /// Invoked when the EulaAccepted event is fired
         /// </summary>
-        /// <param name="obj">if set to <c>true</c> [object].</param>
-        private void EulaUpdated(bool obj)
+        /// <param name="accepted">if set to <c>true</c> the EULA was accepted.</param>
+        private void EulaUpdated(bool accepted)
         {
             // The property setter updates LaunchStoreCommand; the checks then run again, so the
             // asset check happens as soon as the EULA is accepted while online.
-            this.EulaAccepted = obj;
+            this.EulaAccepted = accepted;
             this.InitialisationChecks();
         }
 
